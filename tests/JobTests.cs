@@ -8,6 +8,7 @@ public class JobTests
 {
     static readonly Unit unit = new Unit();
     static readonly XYZ normal = new XYZ(0, 0, 1), basePoint = new XYZ(1, 2, 3), startDir = new XYZ(0, 1, 0);
+    static readonly XYZ topPoint = basePoint.Add(normal.Multiply(2));
     readonly Autodesk.Revit.ApplicationServices.Application app = new Autodesk.Revit.ApplicationServices.Application();
     readonly Document family = new Document();
 
@@ -25,7 +26,7 @@ public class JobTests
     {
         var transition = new QMDCir_Rect_Reduction
         {
-            Normal = normal, BasePoint = basePoint, StartDir = dir, TopPoint = basePoint.Add(normal.Multiply(2)),
+            Normal = normal, BasePoint = basePoint, StartDir = dir, TopPoint = topPoint,
             Diameter1 = unit.mmTofeet(diameterMm), Width = unit.mmTofeet(widthMm),
             Length = unit.mmTofeet(lengthMm), FaceThickness = unit.mmTofeet(thicknessMm),
         };
@@ -45,11 +46,11 @@ public class JobTests
     // The corners run (w/2, l/2), (w/2, -l/2), (-w/2, -l/2), (-w/2, l/2) along Normal x StartDir and StartDir.
     static void AssertRectangle(CurveArray profile, double widthMm, double lengthMm)
     {
-        XYZ c0 = normal.CrossProduct(startDir), top = basePoint.Add(normal.Multiply(2));
+        XYZ c0 = normal.CrossProduct(startDir);
         double[,] signs = { { 1, 1 }, { 1, -1 }, { -1, -1 }, { -1, 1 } };
         for (int i = 0; i < 4; i++)
         {
-            XYZ corner = top.Add(c0.Multiply(signs[i, 0] * unit.mmTofeet(widthMm) / 2)).Add(startDir.Multiply(signs[i, 1] * unit.mmTofeet(lengthMm) / 2));
+            XYZ corner = topPoint.Add(c0.Multiply(signs[i, 0] * unit.mmTofeet(widthMm) / 2)).Add(startDir.Multiply(signs[i, 1] * unit.mmTofeet(lengthMm) / 2));
             Near(0, Dist(corner, profile[i].GetEndPoint(0)));
             Near(0, Dist(corner, profile[(i + 3) % 4].GetEndPoint(1)));
         }
