@@ -55,7 +55,7 @@ namespace Welvidor.RevitCommonUtils
                 if (m_length < 2 * ddd)
                     m_length = 2 * ddd;
                 if (m_height < 2 * ddd)
-                    m_height = ddd / 2;
+                    m_height = 2 * ddd;
                 if (m_faceThickness < 2 * ddd)
                     m_faceThickness = 2 * ddd;
                 if (m_diameter1 < ddd)
@@ -155,7 +155,7 @@ namespace Welvidor.RevitCommonUtils
 
                 // true makes the outer blend solid. The rectangle on the top plane is the top
                 // profile and the circle is the base.
-                Blend obj1 = creation.NewBlend(true, bp1, bp0, skplane0);
+                Blend obj1 = creation.NewBlend(true, bp1, bp0, skplane);
 
                 // New arrays are needed, because the first ones now belong to the outer blend's
                 // input.
@@ -241,7 +241,7 @@ namespace Welvidor.RevitCommonUtils
 
                 // false makes this blend a void, which cuts the bore out of the solid once the two
                 // are combined.
-                Blend obj2 = creation.NewBlend(false, bp1, bp0, skplane0);
+                Blend obj2 = creation.NewBlend(false, bp1, bp0, skplane);
 
                 Element tz = m_familyDocument.GetElement(obj1.Id);
                 Element tz1 = m_familyDocument.GetElement(obj2.Id);

@@ -88,6 +88,7 @@ public class JobTests
         AssertCircle(solid.BaseProfile, 100);
         AssertRectangle(hollow.TopProfile, 295, 145);
         AssertCircle(hollow.BaseProfile, 95);
+        Assert.All(new[] { solid, hollow }, b => Near(0, Dist(basePoint, b.SketchPlane.Plane.Origin)));
         Assert.Equal(16, family.Elements.OfType<ModelCurve>().Count());
         Assert.Equal(new CombinableElement[] { solid, hollow }, family.Elements.OfType<GeomCombination>().Single().Members);
         Assert.Equal(0, transition.ErrCount);
