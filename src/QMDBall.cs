@@ -48,8 +48,6 @@ namespace Welvidor.RevitCommonUtils
                 caa = new CurveArrArray();
                 curveArray = new CurveArray();
 
-                point1 = new XYZ();
-                point0 = new XYZ();
                 point1 = arc.GetEndPoint(0);
                 point0 = arc.GetEndPoint(1);
                 // The chord between the arc ends closes the half disc. A second, separate Line on
@@ -63,7 +61,7 @@ namespace Welvidor.RevitCommonUtils
                 caa.Append(curveArray);
 
                 // A full turn of 2π about the diameter sweeps the half disc into a solid sphere.
-                Revolution qdrobj = creation.NewRevolution(true, caa, skplane, line, 0, 2 * Math.PI);
+                creation.NewRevolution(true, caa, skplane, line, 0, 2 * Math.PI);
             }
             catch (Exception e1)
             {
