@@ -33,7 +33,7 @@ namespace Welvidor.RevitCommonUtils
             XYZ pt1, pt2, cpt, op1, op2, op3, op4, ptr, ptc, ptb, pte, ordir1, ordir2, pta1, ptas, ptas1, ptb0, ptb11, ptb1, c0;
             Arc outerArc1, outerArc2, outerArc3, outerArc4, innerArc1, innerArc2, innerArc3, innerArc4;
             Line outerLine1, outerLine2, outerLine3, outerLine4, innerLine1, innerLine2, innerLine3, innerLine4;
-            Plane QDMPro = null, QDMPro0 = null;
+            Plane basePlane = null, topPlane = null;
             SketchPlane skplane = null, skplane0 = null;
             CurveArray bp1 = null, bp0 = null;
             Unit unit = null;
@@ -42,10 +42,10 @@ namespace Welvidor.RevitCommonUtils
             try
             {
                 creation = m_familyDocument.FamilyCreate;
-                QDMPro = m_revitApp.Create.NewPlane(m_normal, m_basePoint);
-                QDMPro0 = m_revitApp.Create.NewPlane(m_normal, m_topPoint);
-                skplane = SketchPlane.Create(m_familyDocument, QDMPro);
-                skplane0 = SketchPlane.Create(m_familyDocument, QDMPro0);
+                basePlane = m_revitApp.Create.NewPlane(m_normal, m_basePoint);
+                topPlane = m_revitApp.Create.NewPlane(m_normal, m_topPoint);
+                skplane = SketchPlane.Create(m_familyDocument, basePlane);
+                skplane0 = SketchPlane.Create(m_familyDocument, topPlane);
                 bp0 = new CurveArray();
                 bp1 = new CurveArray();
                 unit = new Unit();
@@ -61,7 +61,6 @@ namespace Welvidor.RevitCommonUtils
                 if (m_diameter1 < ddd)
                     m_diameter1 = ddd;
 
-                c0 = new XYZ();
                 // c0 and m_startDir are the in-plane axes of both profiles. Points stay in the
                 // sketch planes only when m_startDir is perpendicular to m_normal.
                 c0 = m_normal.CrossProduct(m_startDir);
