@@ -154,7 +154,7 @@ namespace Welvidor.RevitCommonUtils
 
                 // true makes the outer blend solid. The rectangle on the top plane is the top
                 // profile and the circle is the base.
-                Blend obj1 = creation.NewBlend(true, bp1, bp0, skplane);
+                Blend solidBlend = creation.NewBlend(true, bp1, bp0, skplane);
 
                 // New arrays are needed, because the first ones now belong to the outer blend's
                 // input.
@@ -240,21 +240,15 @@ namespace Welvidor.RevitCommonUtils
 
                 // false makes this blend a void, which cuts the bore out of the solid once the two
                 // are combined.
-                Blend obj2 = creation.NewBlend(false, bp1, bp0, skplane);
+                Blend voidBlend = creation.NewBlend(false, bp1, bp0, skplane);
 
-                Element tz = m_familyDocument.GetElement(obj1.Id);
-                Element tz1 = m_familyDocument.GetElement(obj2.Id);
-
-                CombinableElementArray dd41 = new CombinableElementArray();
-                CombinableElement ob1 = tz as CombinableElement;
-                CombinableElement ob2 = tz1 as CombinableElement;
-
-                dd41.Append(ob1);
-                dd41.Append(ob2);
+                CombinableElementArray members = new CombinableElementArray();
+                members.Append(solidBlend);
+                members.Append(voidBlend);
 
                 // Joins the solid and the void into one combined element, which leaves the hollow
                 // fitting.
-                m_familyDocument.CombineElements(dd41);
+                m_familyDocument.CombineElements(members);
             }
             catch (Exception e1)
             {

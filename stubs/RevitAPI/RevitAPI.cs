@@ -131,7 +131,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Element> m_elements = new List<Element>();
         public IReadOnlyList<Element> Elements => m_elements;
         public Autodesk.Revit.Creation.FamilyItemFactory FamilyCreate => new Autodesk.Revit.Creation.FamilyItemFactory(this);
-        public Element GetElement(ElementId id) => m_elements.FirstOrDefault(e => e.Id == id);
         public GeomCombination CombineElements(CombinableElementArray members) => Add(new GeomCombination(members));
         internal T Add<T>(T element) where T : Element
         {
