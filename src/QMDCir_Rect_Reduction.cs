@@ -34,7 +34,7 @@ namespace Welvidor.RevitCommonUtils
             Arc outerArc1, outerArc2, outerArc3, outerArc4, innerArc1, innerArc2, innerArc3, innerArc4;
             Line outerLine1, outerLine2, outerLine3, outerLine4, innerLine1, innerLine2, innerLine3, innerLine4;
             Plane basePlane = null, topPlane = null;
-            SketchPlane skplane = null, skplane0 = null;
+            SketchPlane skplane = null, topSkplane = null;
             CurveArray bp1 = null, bp0 = null;
             Unit unit = null;
             XYZ cpoint = null;
@@ -45,7 +45,7 @@ namespace Welvidor.RevitCommonUtils
                 basePlane = m_revitApp.Create.NewPlane(m_normal, m_basePoint);
                 topPlane = m_revitApp.Create.NewPlane(m_normal, m_topPoint);
                 skplane = SketchPlane.Create(m_familyDocument, basePlane);
-                skplane0 = SketchPlane.Create(m_familyDocument, topPlane);
+                topSkplane = SketchPlane.Create(m_familyDocument, topPlane);
                 bp0 = new CurveArray();
                 bp1 = new CurveArray();
                 unit = new Unit();
@@ -150,7 +150,7 @@ namespace Welvidor.RevitCommonUtils
                 // These model curves are separate from the blend and only draw the profiles in the
                 // family.
                 creation.NewModelCurveArray(bp0, skplane);
-                creation.NewModelCurveArray(bp1, skplane0);
+                creation.NewModelCurveArray(bp1, topSkplane);
 
                 // true makes the outer blend solid. The rectangle on the top plane is the top
                 // profile and the circle is the base.
@@ -235,7 +235,7 @@ namespace Welvidor.RevitCommonUtils
                 bp1.Append(innerLine3);
                 bp1.Append(innerLine4);
 
-                creation.NewModelCurveArray(bp1, skplane0);
+                creation.NewModelCurveArray(bp1, topSkplane);
                 creation.NewModelCurveArray(bp0, skplane);
 
                 // false makes this blend a void, which cuts the bore out of the solid once the two
